@@ -240,7 +240,7 @@ namespace NetworkAPI
                                     settings.AudioEncoderSettings.StreamFormat = AudioEncoderSettings.ConvertLabelStringToStreamFormat(fields[j, 1]);
                                     break;
 
-                                case "AudioAudioProfile":
+                                case "AudioProfile":
                                     settings.AudioEncoderSettings.Profile = AudioEncoderSettings.ConvertLabelStringToProfile(fields[j, 1]);
                                     break;
 
@@ -380,7 +380,7 @@ namespace NetworkAPI
             commandLineValue.Append(" /Routing:\"" + RtspServerSettings.ConvertRoutingSchemeToLabelString(settings.RoutingScheme) + "\"");
 
             ////TTL Appears only under multicast
-            if (settings.RoutingScheme == RtspServerSettings.RoutingSchemeType.Multicast)
+            if (settings.RoutingScheme == RtspServerSettings.RtspRoutingScheme.Rtsp_Multicast)
             {
                 if (settings.MulticastAddress != null)
                 {

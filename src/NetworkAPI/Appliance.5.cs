@@ -3,9 +3,6 @@ using System.Collections.Generic;
 using System.Text;
 using System.Collections;
 
-using FentaTor.Driver.ComService;
-
-using WinFormsTest;
 using System.Globalization;
 
 namespace NetworkAPI
@@ -719,10 +716,6 @@ namespace NetworkAPI
             }
             return ret;
         }
-        /// <summary>
-        /// The track name is written after "A:" with no leading slash, unlike the other commands
-        /// that use option switches.
-        /// </summary>
         public CommandStatus SetBackgroundAudio(string audioTrackName)
         {
             CommandStatus ret = capabilities.IsSupported(Capability.BackgroundAudio);
@@ -730,7 +723,7 @@ namespace NetworkAPI
             {
                 return ret;
             }
-            string cmd = "SetBackgroundAudio  A:\"" + audioTrackName + "\"";
+            string cmd = "SetBackgroundAudio  /A:\"" + audioTrackName + "\"";
             string result = SendCommand(cmd);
             ret = ErrorFromResult(result);
             return ret;

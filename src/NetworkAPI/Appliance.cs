@@ -4,8 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Net.Sockets;
-using SELRAFEN;
-using NetAPIWebServiceClient;
 
 namespace NetworkAPI
 {
