@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using SELRAFEN_Utility.Properties;
-using NetworkAPI.Appliance;
+using static NetworkAPI.Appliance;
 
 namespace SELRAFEN_Utility
 {

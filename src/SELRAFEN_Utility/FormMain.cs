@@ -5,7 +5,7 @@ using System.Drawing;
 using System.Linq;
 using System.Net;
 using System.Windows.Forms;
-using NetworkAPI.Appliance;
+using static NetworkAPI.Appliance;
 using SELRAFEN_Utility.Properties;
 
 namespace SELRAFEN_Utility
@@ -187,9 +187,9 @@ namespace SELRAFEN_Utility
             if (!IsTextAValidIPAddress(str))
             {
                 e.Handled = true;
+                return;
             }
 
-            // The board is marked changed even when the key was rejected above.
             boards[currentItem].IsChanged = true;
             buttonApply.Enabled = true;
             listBoxBoards.Invalidate();
@@ -433,7 +433,7 @@ namespace SELRAFEN_Utility
             // address change can move the board.
             var result = ApplianceController.SetBoards(boards);
 
-            if (result != CommandStatus.Success)
+            if (result != CommandStatus.OK)
             {
                 MessageBox.Show(result + "\nThe SELRAFEN IP address has possibly changed. Disconnecting");
                 Disconnect();

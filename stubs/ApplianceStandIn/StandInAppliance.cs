@@ -128,6 +128,7 @@ namespace ApplianceStandIn
         public int Start(int port)
         {
             listener = new TcpListener(IPAddress.Loopback, port);
+            listener.Server.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
             listener.Start();
             new Thread(Accept) { IsBackground = true }.Start();
             return ((IPEndPoint)listener.LocalEndpoint).Port;
