@@ -160,11 +160,30 @@ namespace NetworkAPI
             return Enum.IsDefined(typeof(CommandStatus), text) ? (CommandStatus)Enum.Parse(typeof(CommandStatus), text) : CommandStatus.UnknownError;
         }
 
+        private string[,] GetFields(string result)
+        {
+            return ParseFields(result);
+        }
+
+        /// <summary>
+        /// The value of the first field with this name, or an empty string.
+        /// </summary>
+        private static string GetField(string result, string name)
+        {
+            string[,] fields = ParseFields(result);
+            for (int i = 0; i < fields.GetLength(0); i++)
+            {
+                if (fields[i, 0] == name)
+                    return fields[i, 1];
+            }
+            return string.Empty;
+        }
+
         /// <summary>
         /// One row a line: "Key: value" splits at the first colon, a bare word gives an empty
         /// value. Both sides are trimmed.
         /// </summary>
-        private string[,] GetFields(string result)
+        private static string[,] ParseFields(string result)
         {
             string[] lines = result.Split(new char[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
             string[,] fields = new string[lines.Length, 2];
@@ -175,20 +194,6 @@ namespace NetworkAPI
                 fields[i, 1] = colon < 0 ? string.Empty : lines[i].Substring(colon + 1).Trim();
             }
             return fields;
-        }
-
-        /// <summary>
-        /// The value of the first field with this name, or an empty string.
-        /// </summary>
-        private static string GetField(string result, string name)
-        {
-            foreach (string line in result.Split(new char[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries))
-            {
-                int colon = line.IndexOf(':');
-                if (colon >= 0 && line.Substring(0, colon).Trim() == name)
-                    return line.Substring(colon + 1).Trim();
-            }
-            return string.Empty;
         }
 
         private static T EnumTryParse<T>(string value, T defaultValue) where T : struct
