@@ -371,14 +371,18 @@ namespace ApplianceStandIn
                         return Reply(NotFound);
                     return Set(Layouts, name, switches, "A=AudioTracks");
                 case "applylayout":
-                    if (Layouts.Find(name) == null)
+                    layout = Layouts.Find(name);
+                    if (layout == null)
                         return Reply(NotFound);
-                    CurrentLayout = Layouts.Find(name).Name;
+                    CurrentLayout = layout.Name;
                     return Reply(UpdateTrackStatus());
                 case "setbackgroundaudio":
-                    if (AudioTracks.Find(switches.ContainsKey("A") ? switches["A"] : null) == null)
+                    string trackName;
+                    switches.TryGetValue("A", out trackName);
+                    Record track = AudioTracks.Find(trackName);
+                    if (track == null)
                         return Reply(NotFound);
-                    BackgroundAudio = AudioTracks.Find(switches["A"]).Name;
+                    BackgroundAudio = track.Name;
                     return Reply(UpdateTrackStatus());
                 case "setipdevice":
                     Record board = Boards.Find(name);
@@ -427,7 +431,10 @@ namespace ApplianceStandIn
         private List<string> Read(Table table, string header, string name, Dictionary<string, string> switches)
         {
             if (name != null)
-                return table.Find(name) == null ? Reply(NotFound) : Fields(table.Find(name)).ToList();
+            {
+                Record record = table.Find(name);
+                return record == null ? Reply(NotFound) : Fields(record).ToList();
+            }
             if (table.Count == 0)
                 return Reply(NotFound);
             if (switches.ContainsKey("All"))
@@ -455,11 +462,12 @@ namespace ApplianceStandIn
 
         private static List<string> Rename(Table table, List<string> args)
         {
-            if (args.Count < 2 || table.Find(args[0]) == null)
+            Record record = args.Count < 2 ? null : table.Find(args[0]);
+            if (record == null)
                 return Reply(NotFound);
             if (table.Find(args[1]) != null)
                 return Reply(InvalidParameters);
-            table.Find(args[0]).Name = args[1];
+            record.Name = args[1];
             return Reply(OK);
         }
 
