@@ -30,7 +30,9 @@ namespace SELRAFEN_Utility
 
         public void ClearHosts()
         {
-            Hosts.Clear();
+            // A new collection, not Clear: the host box's CurrencyManager for the old one keeps its
+            // old position, which is out of range once a host is added again.
+            Settings.Default.Hosts = new StringCollection();
             Settings.Default.Save();
         }
     }

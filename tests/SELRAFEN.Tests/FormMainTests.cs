@@ -314,16 +314,19 @@ namespace SELRAFEN.Tests
                 FormDriver.Run(driver =>
                 {
                     driver.EnterHost("127.0.0.1");
-                    ReloadedSettings();
-                    Assert.Equal(new[] { "127.0.0.1" }, new HostManager().Hosts.Cast<string>());
+                    driver.EnterHost("127.0.0.2");
+                    Assert.Equal(1, driver.Get<ComboBox>("comboBoxHost").SelectedIndex);
                     Assert.False(new HostManager().AddHost("127.0.0.1"));
 
                     driver.Call("ButtonClearHosts_Click", driver.Get<Button>("buttonClearHosts"), EventArgs.Empty);
                     Assert.False(ApplianceController.IsConnected());
                     Assert.Empty(driver.Get<ComboBox>("comboBoxHost").Items);
+
+                    driver.EnterHost("127.0.0.1");
+                    Assert.Equal(2, driver.Boards.Count);
                 });
                 ReloadedSettings();
-                Assert.Empty(new HostManager().Hosts);
+                Assert.Equal(new[] { "127.0.0.1" }, new HostManager().Hosts.Cast<string>());
             }
             finally
             {
