@@ -813,6 +813,12 @@ namespace NetworkAPI
             {
                 return GetLayoutAndWindowsLegacy(layoutName, out layout, out windowsList);
             }
+            // Any other status, such as InvalidCredential or InternalError, is a failure: a reply
+            // with window data gives UnknownError.
+            if (r1 != CommandStatus.UnknownError)
+            {
+                return r1;
+            }
 
             // Each window starts with a "Window N" header on its own line, with N counting up from
             // 0. Parsing stops at the first number that is missing.

@@ -331,6 +331,10 @@ namespace SELRAFEN.Tests
 
                 Assert.Equal(CommandStatus.OK, appliance.DeleteLayout("Studio"));
                 Assert.Equal(CommandStatus.NotFound, appliance.GetLayout("Studio", out layout));
+
+                appliance.Disconnect();
+                Assert.Equal(CommandStatus.InvalidCredential, appliance.GetLayoutAndWindows("Main", out layout, out windows));
+                Assert.Empty(windows);
             }
         }
 
