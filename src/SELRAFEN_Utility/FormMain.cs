@@ -83,11 +83,12 @@ namespace SELRAFEN_Utility
                 MessageBox.Show("Failed to connect to:\n" + currentHostName);
             }
 
-            // With no boards the list box is unbound before the placeholder text is added, because
-            // Items cannot be edited while DataSource is set.
+            // With no boards the list box is unbound and emptied before the placeholder text is
+            // added, because Items cannot be edited while DataSource is set.
             if (boards.Count == 0)
             {
                 listBoxBoards.DataSource = null;
+                listBoxBoards.Items.Clear();
                 listBoxBoards.Items.Add("No boards detected");
                 groupBoxSELRAFENInformation.Enabled = false;
                 checkBoxDHCP.Enabled = false;
@@ -373,6 +374,8 @@ namespace SELRAFEN_Utility
                 ApplianceController.CancelConnect();
                 backgroundWorker.CancelAsync();
             }
+
+            cancelDialog.Dispose();
         }
 
         private void ListBoxBoards_DrawItem(object sender, DrawItemEventArgs e)
