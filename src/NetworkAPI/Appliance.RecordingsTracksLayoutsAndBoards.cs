@@ -765,11 +765,11 @@ namespace NetworkAPI
         public CommandStatus GetLayouts(out string[] layouts)
         {
             var result = SendCommand("Layout");
-            var r1 = ErrorFromResult(result);
-            if (CommandStatus.UnknownError != r1)
+            var ret = ErrorFromResult(result);
+            if (CommandStatus.UnknownError != ret)
             {
                 layouts = null;
-                return r1;
+                return ret;
             }
 
             // This uses the same CR/LF/quote split as GetAudioTrackNames.
@@ -802,22 +802,22 @@ namespace NetworkAPI
             windowsList = new List<StreamingWindow>();
 
             var result = SendCommand("Layout \"" + layoutName + "\" /W");
-            var r1 = ErrorFromResult(result);
-            if (r1 == CommandStatus.NotFound)
+            var ret = ErrorFromResult(result);
+            if (ret == CommandStatus.NotFound)
             {
                 return CommandStatus.NotFound;
             }
             // InvalidParameters is taken to mean the appliance does not accept "/W", so the window
             // list is fetched the older way instead.
-            if (r1 == CommandStatus.InvalidParameters)
+            if (ret == CommandStatus.InvalidParameters)
             {
                 return GetLayoutAndWindowsLegacy(layoutName, out layout, out windowsList);
             }
             // Any other status, such as InvalidCredential or InternalError, is a failure: a reply
             // with window data gives UnknownError.
-            if (r1 != CommandStatus.UnknownError)
+            if (ret != CommandStatus.UnknownError)
             {
-                return r1;
+                return ret;
             }
 
             // Each window starts with a "Window N" header on its own line, with N counting up from
@@ -871,11 +871,9 @@ namespace NetworkAPI
             layoutName = string.Empty;
             if (IsReady)
             {
-                var result1 = SendCommand("Status");
+                var result = SendCommand("Status");
                 // Reads the CurrentLayout field from the general Status reply.
-                var layoutname = GetField(result1, "CurrentLayout");
-
-                layoutName = layoutname;
+                layoutName = GetField(result, "CurrentLayout");
                 return CommandStatus.OK;
             }
             else
@@ -893,10 +891,10 @@ namespace NetworkAPI
                 {
                     return ret;
                 }
-                var result1 = SendCommand("Status");
+                var result = SendCommand("Status");
                 // Reads the AudioTrack field from the same Status reply that is used for the
                 // current layout.
-                audioTrackName = GetField(result1, "AudioTrack");
+                audioTrackName = GetField(result, "AudioTrack");
 
                 return CommandStatus.OK;
             }
@@ -950,17 +948,17 @@ namespace NetworkAPI
             }
             // All names go inside one quoted value, separated by commas. For example ["A","B"]
             // gives /A:"A,B". An empty list gives /A:"".
-            string audioTracknames = "SetLayout \"" + layoutName + "\" /A:\"";
+            string cmd = "SetLayout \"" + layoutName + "\" /A:\"";
             for (int i = 0; i < audioTrackNames.Count; i++)
             {
-                audioTracknames += audioTrackNames[i];
+                cmd += audioTrackNames[i];
                 if (i < audioTrackNames.Count - 1)
                 {
-                    audioTracknames += ",";
+                    cmd += ",";
                 }
             }
-            audioTracknames += "\"";
-            var result = SendCommand(audioTracknames);
+            cmd += "\"";
+            var result = SendCommand(cmd);
             return ErrorFromResult(result);
         }
         /// <summary>
@@ -969,24 +967,24 @@ namespace NetworkAPI
         /// </summary>
         public CommandStatus SetSELRAFENBoards(SELRAFENInfo ipinfo)
         {
-            StringBuilder result = new StringBuilder();
+            StringBuilder cmd = new StringBuilder();
             // The format string includes {0} and {1} only when the matching server name is not
             // blank. Both values are always passed as arguments, and unused arguments are allowed
             // by string.Format.
-            result.Append("SetIPDevice \"" + ipinfo.SerialNumber + "\"" +
+            cmd.Append("SetIPDevice \"" + ipinfo.SerialNumber + "\"" +
                 string.Format((!String.IsNullOrWhiteSpace(ipinfo.NameServer) ? " /NameServer:\"{0}\"" : string.Empty) +
                 (!String.IsNullOrWhiteSpace(ipinfo.TimeServer) ? " /TimeServer:\"{1}\"" : string.Empty),
                 ipinfo.NameServer, ipinfo.TimeServer));
             // With DHCP on, every static address field is left out.
             if (ipinfo.UseDHCP)
             {
-                result.Append(" /DHCP");
+                cmd.Append(" /DHCP");
             }
             else
             {
                 // The IPv6 gateway placeholder {5} is added only when a gateway is given. All
                 // other static fields are always sent.
-                result.Append(string.Format(" /IPv4:{0} /IPv4Mask:{1} /IPv4Gateway:{2} /Ipv6:{3} /IPv6Prefix:{4}" + (!String.IsNullOrWhiteSpace(ipinfo.IPv6Gateway) ? " /IPv6Gateway:{5}" : string.Empty),
+                cmd.Append(string.Format(" /IPv4:{0} /IPv4Mask:{1} /IPv4Gateway:{2} /Ipv6:{3} /IPv6Prefix:{4}" + (!String.IsNullOrWhiteSpace(ipinfo.IPv6Gateway) ? " /IPv6Gateway:{5}" : string.Empty),
                     ipinfo.IPv4IPAddress,
                     ipinfo.IPv4SubnetMask,
                     ipinfo.IPv4Gateway,
@@ -994,13 +992,13 @@ namespace NetworkAPI
                     ipinfo.IPv6PrefixLength,
                     ipinfo.IPv6Gateway));
             }
-            var r1 = ErrorFromResult(SendCommand(result.ToString()));
+            var ret = ErrorFromResult(SendCommand(cmd.ToString()));
             // The board may now be at a new address, so the current connection is closed.
-            if (CommandStatus.IPPossiblyChanged == r1)
+            if (CommandStatus.IPPossiblyChanged == ret)
             {
                 Disconnect();
             }
-            return r1;
+            return ret;
         }
         /// <summary>
         /// Lists every hosted board. NotFound gives an empty array instead of null.
@@ -1010,16 +1008,16 @@ namespace NetworkAPI
             ipinfo = null;
 
             var result = SendCommand("ipxdevice /all");
-            var r1 = ErrorFromResult(result);
+            var ret = ErrorFromResult(result);
             var serialNumPattern = "HostBoardS/N:";
-            if (r1 == CommandStatus.NotFound)
+            if (ret == CommandStatus.NotFound)
             {
                 ipinfo = new SELRAFENInfo[0];
                 return CommandStatus.NotFound;
             }
             else if (!result.StartsWith(serialNumPattern))
             {
-                return r1;
+                return ret;
             }
             // Splitting on the marker gives one piece of text per board, and the marker itself is
             // removed.

@@ -232,16 +232,16 @@ namespace NetworkAPI
 
                                 allStreamingServersSettings[lastKnownServerName].StreamingServerName = lastKnownServerName;
 
-                                StreamingServerSettings.StreamingServerType createstreamingServerType;
+                                StreamingServerSettings.StreamingServerType streamingServerType;
                                 // The row straight after a server header carries the type in its
                                 // name column, for example "SRT" parses to Stream_SRT, ignoring
                                 // case. The ++j consumes that row so it is not handled as a field.
                                 // An unknown type aborts the whole call with UnknownError and
                                 // leaves a partly filled dictionary.
-                                if (!Enum.TryParse<StreamingServerSettings.StreamingServerType>("Stream_" + fields[++j, 0], true, out createstreamingServerType))
+                                if (!Enum.TryParse<StreamingServerSettings.StreamingServerType>("Stream_" + fields[++j, 0], true, out streamingServerType))
                                     return CommandStatus.UnknownError;
 
-                                allStreamingServersSettings[lastKnownServerName].Type = createstreamingServerType;
+                                allStreamingServersSettings[lastKnownServerName].Type = streamingServerType;
 
                                 break;
                             case "URL":
