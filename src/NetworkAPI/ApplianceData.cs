@@ -946,11 +946,10 @@ namespace NetworkAPI
 
             static public bool HasFlag(SourceSettings.DetectionFilterType flag, SourceSettings.DetectionFilterType enumValue)
             {
-                // Both values are cast through object to int and tested with a bitwise AND, so the
-                // result is true when the two flag sets share any bit, not only when all bits of
-                // one are set.
-                int filterValue = (int)(object)flag;
-                int detectTypeValue = (int)(object)enumValue;
+                // Both values are cast to int and tested with a bitwise AND, so the result is true
+                // when the two flag sets share any bit, not only when all bits of one are set.
+                int filterValue = (int)flag;
+                int detectTypeValue = (int)enumValue;
 
                 return ((filterValue & detectTypeValue) != 0);
             }
