@@ -71,13 +71,13 @@ namespace SELRAFEN_Utility
             this.textBoxIPv4IPAddress = new System.Windows.Forms.TextBox();
             this.textBoxIPV6DefaultGateway = new System.Windows.Forms.MaskedTextBox();
             this.textboxIPv6PrefixLength = new System.Windows.Forms.MaskedTextBox();
-            this.label6 = new System.Windows.Forms.Label();
-            this.label7 = new System.Windows.Forms.Label();
-            this.label8 = new System.Windows.Forms.Label();
+            this.labelIPv6DefaultGateway = new System.Windows.Forms.Label();
+            this.labelIPv6PrefixLength = new System.Windows.Forms.Label();
+            this.labelIPv6IPAddress = new System.Windows.Forms.Label();
             this.textBoxIPv6IPAddress = new System.Windows.Forms.MaskedTextBox();
             this.labelIPv6 = new System.Windows.Forms.Label();
             this.labelIPV6Border = new System.Windows.Forms.Label();
-            this.label5 = new System.Windows.Forms.Label();
+            this.labelIPv4DefaultGateway = new System.Windows.Forms.Label();
             this.labelIPv4SubnetMask = new System.Windows.Forms.Label();
             this.labelIPv4IPAddress = new System.Windows.Forms.Label();
             this.labelIPv4 = new System.Windows.Forms.Label();
@@ -340,13 +340,13 @@ namespace SELRAFEN_Utility
             this.groupBoxNetworkSettings.Controls.Add(this.textBoxIPv4IPAddress);
             this.groupBoxNetworkSettings.Controls.Add(this.textBoxIPV6DefaultGateway);
             this.groupBoxNetworkSettings.Controls.Add(this.textboxIPv6PrefixLength);
-            this.groupBoxNetworkSettings.Controls.Add(this.label6);
-            this.groupBoxNetworkSettings.Controls.Add(this.label7);
-            this.groupBoxNetworkSettings.Controls.Add(this.label8);
+            this.groupBoxNetworkSettings.Controls.Add(this.labelIPv6DefaultGateway);
+            this.groupBoxNetworkSettings.Controls.Add(this.labelIPv6PrefixLength);
+            this.groupBoxNetworkSettings.Controls.Add(this.labelIPv6IPAddress);
             this.groupBoxNetworkSettings.Controls.Add(this.textBoxIPv6IPAddress);
             this.groupBoxNetworkSettings.Controls.Add(this.labelIPv6);
             this.groupBoxNetworkSettings.Controls.Add(this.labelIPV6Border);
-            this.groupBoxNetworkSettings.Controls.Add(this.label5);
+            this.groupBoxNetworkSettings.Controls.Add(this.labelIPv4DefaultGateway);
             this.groupBoxNetworkSettings.Controls.Add(this.labelIPv4SubnetMask);
             this.groupBoxNetworkSettings.Controls.Add(this.labelIPv4IPAddress);
             this.groupBoxNetworkSettings.Controls.Add(this.labelIPv4);
@@ -466,32 +466,32 @@ namespace SELRAFEN_Utility
             this.textboxIPv6PrefixLength.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.TextBoxIPv6_KeyPress);
             this.textboxIPv6PrefixLength.TextChanged += new System.EventHandler(this.TextBoxIPv6_TextChanged);
             // 
-            // label6
+            // labelIPv6DefaultGateway
             // 
-            this.label6.AutoSize = true;
-            this.label6.Location = new System.Drawing.Point(14, 215);
-            this.label6.Name = "label6";
-            this.label6.Size = new System.Drawing.Size(89, 13);
-            this.label6.TabIndex = 14;
-            this.label6.Text = "Default Gateway:";
+            this.labelIPv6DefaultGateway.AutoSize = true;
+            this.labelIPv6DefaultGateway.Location = new System.Drawing.Point(14, 215);
+            this.labelIPv6DefaultGateway.Name = "labelIPv6DefaultGateway";
+            this.labelIPv6DefaultGateway.Size = new System.Drawing.Size(89, 13);
+            this.labelIPv6DefaultGateway.TabIndex = 14;
+            this.labelIPv6DefaultGateway.Text = "Default Gateway:";
             // 
-            // label7
+            // labelIPv6PrefixLength
             // 
-            this.label7.AutoSize = true;
-            this.label7.Location = new System.Drawing.Point(14, 191);
-            this.label7.Name = "label7";
-            this.label7.Size = new System.Drawing.Size(69, 13);
-            this.label7.TabIndex = 13;
-            this.label7.Text = "PrefixLength:";
+            this.labelIPv6PrefixLength.AutoSize = true;
+            this.labelIPv6PrefixLength.Location = new System.Drawing.Point(14, 191);
+            this.labelIPv6PrefixLength.Name = "labelIPv6PrefixLength";
+            this.labelIPv6PrefixLength.Size = new System.Drawing.Size(69, 13);
+            this.labelIPv6PrefixLength.TabIndex = 13;
+            this.labelIPv6PrefixLength.Text = "PrefixLength:";
             // 
-            // label8
+            // labelIPv6IPAddress
             // 
-            this.label8.AutoSize = true;
-            this.label8.Location = new System.Drawing.Point(14, 171);
-            this.label8.Name = "label8";
-            this.label8.Size = new System.Drawing.Size(61, 13);
-            this.label8.TabIndex = 12;
-            this.label8.Text = "IP Address:";
+            this.labelIPv6IPAddress.AutoSize = true;
+            this.labelIPv6IPAddress.Location = new System.Drawing.Point(14, 171);
+            this.labelIPv6IPAddress.Name = "labelIPv6IPAddress";
+            this.labelIPv6IPAddress.Size = new System.Drawing.Size(61, 13);
+            this.labelIPv6IPAddress.TabIndex = 12;
+            this.labelIPv6IPAddress.Text = "IP Address:";
             // 
             // textBoxIPv6IPAddress
             // 
@@ -524,14 +524,14 @@ namespace SELRAFEN_Utility
             this.labelIPV6Border.TabIndex = 9;
             this.labelIPV6Border.Text = "label10";
             // 
-            // label5
+            // labelIPv4DefaultGateway
             // 
-            this.label5.AutoSize = true;
-            this.label5.Location = new System.Drawing.Point(14, 115);
-            this.label5.Name = "label5";
-            this.label5.Size = new System.Drawing.Size(89, 13);
-            this.label5.TabIndex = 6;
-            this.label5.Text = "Default Gateway:";
+            this.labelIPv4DefaultGateway.AutoSize = true;
+            this.labelIPv4DefaultGateway.Location = new System.Drawing.Point(14, 115);
+            this.labelIPv4DefaultGateway.Name = "labelIPv4DefaultGateway";
+            this.labelIPv4DefaultGateway.Size = new System.Drawing.Size(89, 13);
+            this.labelIPv4DefaultGateway.TabIndex = 6;
+            this.labelIPv4DefaultGateway.Text = "Default Gateway:";
             // 
             // labelIPv4SubnetMask
             // 
@@ -619,13 +619,13 @@ namespace SELRAFEN_Utility
         private System.Windows.Forms.GroupBox groupBoxNetworkSettings;
         private System.Windows.Forms.MaskedTextBox textBoxIPV6DefaultGateway;
         private System.Windows.Forms.MaskedTextBox textboxIPv6PrefixLength;
-        private System.Windows.Forms.Label label6;
-        private System.Windows.Forms.Label label7;
-        private System.Windows.Forms.Label label8;
+        private System.Windows.Forms.Label labelIPv6DefaultGateway;
+        private System.Windows.Forms.Label labelIPv6PrefixLength;
+        private System.Windows.Forms.Label labelIPv6IPAddress;
         private System.Windows.Forms.MaskedTextBox textBoxIPv6IPAddress;
         private System.Windows.Forms.Label labelIPv6;
         private System.Windows.Forms.Label labelIPV6Border;
-        private System.Windows.Forms.Label label5;
+        private System.Windows.Forms.Label labelIPv4DefaultGateway;
         private System.Windows.Forms.Label labelIPv4SubnetMask;
         private System.Windows.Forms.Label labelIPv4IPAddress;
         private System.Windows.Forms.Label labelIPv4;
