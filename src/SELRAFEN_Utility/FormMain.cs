@@ -17,7 +17,7 @@ namespace SELRAFEN_Utility
         private HostManager hostManager;
         private List<SELRAFENBoardInformation> boards;
         private BackgroundWorker backgroundWorker;
-        private CurrencyManager currencyManger;
+        private CurrencyManager currencyManager;
         private ConnectingForm cancelDialog;
         private bool isInit;
         private int currentItem;
@@ -51,7 +51,7 @@ namespace SELRAFEN_Utility
             groupBoxSELRAFENInformation.Enabled = false;
             // EndCurrentEdit pushes any pending control edits into the current row before the list
             // is replaced.
-            currencyManger.EndCurrentEdit();
+            currencyManager.EndCurrentEdit();
             ApplianceController.Disconnect();
             RefreshHostList();
             comboBoxHost.SelectedIndex = -1;
@@ -60,8 +60,8 @@ namespace SELRAFEN_Utility
             // the labels do not point past the end of an empty list.
             boards.Clear();
             boards.Add(new SELRAFENBoardInformation());
-            currencyManger.Refresh();
-            currencyManger.Position = 0;
+            currencyManager.Refresh();
+            currencyManager.Position = 0;
         }
 
         /// <summary>
@@ -106,7 +106,7 @@ namespace SELRAFEN_Utility
                 listBoxBoards.DisplayMember = "SerialNumber";
                 listBoxBoards.ValueMember = "SerialNumber";
                 // Setting SelectedIndex raises ListBoxBoards_SelectedIndexChanged, which moves
-                // currencyManger and with it every bound field.
+                // currencyManager and with it every bound field.
                 listBoxBoards.SelectedIndex = 0;
                 checkBoxDHCP.Enabled = true;
 
@@ -123,8 +123,8 @@ namespace SELRAFEN_Utility
 
             // Refresh is needed because a plain List raises no change events. Without it the bound
             // controls keep showing the rows from before Clear.
-            currencyManger.Refresh();
-            currencyManger.Position = 0;
+            currencyManager.Refresh();
+            currencyManager.Position = 0;
             cancelDialog.Close();
             UseWaitCursor = false;
         }
@@ -240,7 +240,7 @@ namespace SELRAFEN_Utility
         private void TextBoxServers_MouseHover(object sender, EventArgs e)
         {
             var box = (TextBox)sender;
-            toolTipTextBoxServers.Show(box.Text, (TextBox)sender, 5000);
+            toolTipTextBoxServers.Show(box.Text, box, 5000);
         }
 
         private void ConfigureDataBindings()
@@ -291,8 +291,8 @@ namespace SELRAFEN_Utility
             // All bindings above share one CurrencyManager because they use the same list
             // instance. Replacing the boards object would break that link, which is why it is only
             // ever cleared and refilled.
-            currencyManger = (CurrencyManager)BindingContext[boards];
-            currencyManger.Position = 0;
+            currencyManager = (CurrencyManager)BindingContext[boards];
+            currencyManager.Position = 0;
         }
 
         private void ButtonApply_Click(object sender, EventArgs e)
@@ -422,7 +422,7 @@ namespace SELRAFEN_Utility
             currentItem = listBoxBoards.SelectedIndex;
             // currentItem and the currency position are kept equal. The editing handlers index
             // boards with currentItem.
-            currencyManger.Position = listBoxBoards.SelectedIndex;
+            currencyManager.Position = listBoxBoards.SelectedIndex;
         }
 
         private void ApplyChanges()
@@ -447,7 +447,7 @@ namespace SELRAFEN_Utility
             // IsChanged flag.
             boards.Clear();
             boards.AddRange(ApplianceController.GetBoards());
-            currencyManger.Refresh();
+            currencyManager.Refresh();
             listBoxBoards.Invalidate();
         }
 
@@ -510,10 +510,7 @@ namespace SELRAFEN_Utility
         {
             buttonRefresh.Enabled = false;
 
-            var b = new List<SELRAFENBoardInformation>();
-            b.AddRange(ApplianceController.GetBoards());
-
-            foreach (var bi in b)
+            foreach (var bi in ApplianceController.GetBoards())
             {
                 // Only the selected board's live stats are refreshed. The labels are set directly
                 // because the plain List raises no property change for the binding.
